@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -109,8 +110,8 @@ public class Canh_DK
         taoThongTin.button.AddComponent<Button>();
         Tao<Text>("Text", taoThongTin.button.transform);
 
-        GameObject map1 = TaoMap("Dong co", ("Lon rung", 300, 400, new Vector3(0, 0, 10)),
-            ("Lon xam", 400, 600, new Vector3(-12, 0, -10)), ("Lon vua", 500, 500, new Vector3(40, 0, 40)));
+        GameObject map1 = TaoMap("Dong co", ("Lon vua", 500, 500, new Vector3(40, 0, 40)),
+            ("Lon rung", 300, 400, new Vector3(0, 0, 10)), ("Lon xam", 400, 600, new Vector3(-12, 0, -10)));
         GameObject map2 = TaoMap("Rung thong", ("Soi", 200, 350, new Vector3(0, 0, 12)),
             ("Gau", 600, 650, new Vector3(15, 0, -5)), ("Ho", 800, 900, new Vector3(-30, 0, 30)));
         quangLyMap = Tao<QuangLyMap_DK>("QuangLyMap");
@@ -187,7 +188,7 @@ public class Canh_DK
             case "add theluc": thuocTinh.TangTheLuc(); break;
             case "add nangluong": thuocTinh.TangNangLuong(); break;
             case "drag":
-                PointerEventData e = new PointerEventData { position = new Vector2(float.Parse(p[1]), float.Parse(p[2])) };
+                PointerEventData e = new PointerEventData { position = new Vector2(So(p[1]), So(p[2])) };
                 if (dangKeo) joystick.OnDrag(e); else joystick.OnPointerDown(e);
                 dangKeo = true;
                 break;
@@ -204,14 +205,14 @@ public class Canh_DK
                 quangLyMap.ChuyenMap();
                 break;
             case "run":
-                for (int i = (int)Math.Round(float.Parse(p[1]) / 0.02f); i > 0; i--) EngineHost.Frame(0.02f);
+                for (int i = (int)Math.Round(So(p[1]) / 0.02f); i > 0; i--) EngineHost.Frame(0.02f);
                 break;
             case "show": Show(); break;
             default: Console.WriteLine("Unknown command: " + dong); break;
         }
     }
 
-    static string V(Vector3 v) => $"({v.x:0.0}, {v.y:0.0}, {v.z:0.0})";
+    static float So(string chu) => float.Parse(chu, CultureInfo.InvariantCulture);
 
     static string Hien(GameObject go) => go.activeInHierarchy ? "shown" : "hidden";
 
@@ -221,7 +222,7 @@ public class Canh_DK
     void Show()
     {
         ThuocTinhPlayer_DK t = thuocTinh;
-        Console.WriteLine($"hero {t.textten.text} at {V(lucSi.transform.position)} facing {V(lucSi.transform.forward)}");
+        Console.WriteLine($"hero {t.textten.text} at {lucSi.transform.position} facing {lucSi.transform.forward}");
         Console.WriteLine($"LV {t.textMeshLV.text}  HP {t.TextImageMau.text}  MP {t.TextImageMana.text}  EXP {t.TextImageExp.text}");
         Console.WriteLine($"strength {t.textSucManh.text}  agility {t.textNhanhNhen.text}  stamina {t.textTheLuc.text}  energy {t.textNangLuong.text}  points {t.textPointDu.text}");
         Console.WriteLine($"stats panel {Hien(t.BangThuocTinh)}  profile panel {Hien(taoThongTin.TaoThongTin)}  map list {Hien(quangLyMap.DropList)}");
@@ -230,17 +231,17 @@ public class Canh_DK
         Console.WriteLine("notice: " + taoThongTin.textthongbao.text);
         Console.WriteLine("map: " + quangLyMap.textnameMap.text);
         foreach (Lon_DK lon in quangLyMap.maphientai.GetComponentsInChildren<Lon_DK>())
-            Console.WriteLine($"monster {lon.ten} at {V(lon.transform.position)}");
+            Console.WriteLine($"monster {lon.ten} at {lon.transform.position}");
         foreach (TextMeshPro ten in textVaImage.trantextten.GetComponentsInChildren<TextMeshPro>())
-            Console.WriteLine($"name label {ten.text} at {V(ten.transform.position)}");
+            Console.WriteLine($"name label {ten.text} at {ten.transform.position}");
         foreach (Transform mau in textVaImage.tranimagemau.GetComponentsInChildren<Transform>().Skip(1))
-            Console.WriteLine($"health bar at {V(mau.position)} scale {mau.localScale.x:0.00}");
+            Console.WriteLine($"health bar at {mau.position} scale {mau.localScale.x:0.00}");
         foreach (TextMeshPro dame in textVaImage.trantextdame.GetComponentsInChildren<TextMeshPro>())
-            Console.WriteLine($"damage {dame.text} at {V(dame.transform.position)}");
-        Console.WriteLine($"target {(lucSi.tranOfTargetQV == null ? "none" : lucSi.tranOfTargetQV.gameObject.name)}  ring at {V(vongTron.transform.position)}");
+            Console.WriteLine($"damage {dame.text} at {dame.transform.position}");
+        Console.WriteLine($"target {(lucSi.tranOfTargetQV == null ? "none" : lucSi.tranOfTargetQV.gameObject.name)}  ring at {vongTron.transform.position}");
         Console.WriteLine("auto-attack button " + (lucSi.imageButTon.color == Color.green ? "green" : "white"));
         Vector2 nut2 = joystick.js.anchoredPosition;
         Console.WriteLine($"joystick knob ({nut2.x:0.0}, {nut2.y:0.0})");
-        Console.WriteLine($"main camera at {V(camera.position)}  minimap camera at {V(cameraMiniMap.position)}");
+        Console.WriteLine($"main camera at {camera.position}  minimap camera at {cameraMiniMap.position}");
     }
 }

@@ -24,6 +24,7 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float f) => new(a.x * f, a.y * f, a.z * f);
+        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     public record struct Quaternion(float x, float y, float z, float w)
