@@ -106,7 +106,7 @@ namespace UnityEngine
         internal bool prefab, removed;
         bool active = true;
 
-        // A Transform type among the types replaces the plain Transform (a RectTransform for UI).
+        // Of the types, only a Transform type is taken: it replaces the plain Transform (a RectTransform for UI).
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
