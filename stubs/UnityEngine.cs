@@ -266,15 +266,14 @@ namespace UnityEngine
         internal bool awake, started;
         internal List<IEnumerator> routines = new();
 
-        internal void Call(string method, params object[] args) =>
+        internal object Call(string method, params object[] args) =>
             GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?
                 .Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
 
         // Runs to the first yield now, the rest in the frames after.
         public void StartCoroutine(string methodName)
         {
-            var routine = (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
+            var routine = (IEnumerator)Call(methodName);
             if (routine.MoveNext()) routines.Add(routine);
         }
 
