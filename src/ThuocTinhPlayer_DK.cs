@@ -107,6 +107,7 @@ public class ThuocTinhPlayer_DK : MonoBehaviour
             case 3: TT.Expoflevel = TT.Level*15000;break;
             case 4: TT.Expoflevel = TT.Level * 20000;break;
             case 5: TT.Expoflevel = TT.Level * 30000; break;
+            case 6: TT.Expoflevel = TT.Level * 30000; break;
             case 7: TT.Expoflevel = TT.Level * 35000; break;
             case 8: TT.Expoflevel = TT.Level * 40000; break;
             case 9: TT.Expoflevel = TT.Level * 45000; break;

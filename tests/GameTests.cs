@@ -230,6 +230,7 @@ public class GameTests : IDisposable
     [Theory]
     [InlineData(9, 50000)]
     [InlineData(29, 450000)]
+    [InlineData(59, 1800000)]
     [InlineData(99, 1000000)]
     public void LevelBands_FollowLevelOver10(int level, int nguong)
     {
