@@ -30,8 +30,8 @@ public class LucSi_DK : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // -1 is SleepTimeout.NeverSleep, keeping the screen on during play.
-        Screen.sleepTimeout = -1;
+        // Keeps the screen on during play.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         boLon_DK = GameObject.Find("BoLon").GetComponent<BoLon_DK>();
         rig = GetComponent<Rigidbody>();
         anim = GetComponent<Animator>();
