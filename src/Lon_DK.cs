@@ -42,7 +42,7 @@ public class Lon_DK : MonoBehaviour
     {
         // Fraction of health left, e.g. 30 of 120 gives 0.25, used as the bar's x scale; a mauMax
         // of 0 makes this NaN or infinite.
-        float ptM = (float)mauHientai / (float)mauMax;
+        float ptM = (float)mauHientai / mauMax;
         if(ptM <= 0)
         {     
 

@@ -117,11 +117,10 @@ public class ThuocTinhPlayer_DK : MonoBehaviour
     }
     void ThayDoiImageTT(int cur, int max, Transform tranOfImage)
     {
-        // The float casts avoid integer division, which would give 0 for any partial bar. For
+        // The float cast avoids integer division, which would give 0 for any partial bar. For
         // example, 300 / 600 scales x to 0.5.
-        float f = ((float)cur / (float)max);
         Vector3 vector3 = tranOfImage.localScale;
-        vector3.x = f;
+        vector3.x = (float)cur / max;
         tranOfImage.localScale = vector3 ;
     }
     void ThayDoiTextTM(int cur, int max ,TextMeshProUGUI tmpro)
