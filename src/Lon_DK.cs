@@ -63,7 +63,7 @@ public class Lon_DK : MonoBehaviour
     {
         Vector3 x = tranOfImage.localScale;
         x.x = so;
-        tranImageMau.localScale = x;
+        tranOfImage.localScale = x;
     }
 
     void UpdatePoitOnScreen()
