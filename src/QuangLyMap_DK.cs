@@ -53,8 +53,8 @@ public class QuangLyMap_DK : MonoBehaviour
             // cleared separately.
             XoaGOcon(textTen);
             XoaGOcon(imageMau);
-            GameObject go = Instantiate(maps[x.value - 1], new Vector3(0, 0, 0), Quaternion.identity);
-            go.gameObject.name = maps[x.value - 1].name;
+            GameObject go = Instantiate(maps[x.value - 1], Vector3.zero, Quaternion.identity);
+            go.name = maps[x.value - 1].name;
             maphientai = go;
             textnameMap.text = maphientai.name;
             // The hero must search the new map's monster list, or he would target destroyed

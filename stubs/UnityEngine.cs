@@ -119,7 +119,6 @@ namespace UnityEngine
         internal bool inScene => !removed && !Root().prefab;
         GameObject Root() => transform.parentT is null ? this : transform.parentT.gameObject.Root();
 
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parentT is null || transform.parentT.gameObject.activeInHierarchy);
         public void SetActive(bool value) => active = value;
