@@ -6,14 +6,14 @@ using TMPro;
 public class TextDame_DK : MonoBehaviour
 {
     Vector3 pos;
-    Vector3 trantarget;
+    Vector3 posTarget;
     public Transform tranOfTarget;
 
     // Start is called before the first frame update
     void Start()
     {
         pos = transform.position;
-        trantarget = tranOfTarget.position;
+        posTarget = tranOfTarget.position;
         transform.rotation = Quaternion.Euler(40, 0, 0);
     }
 
@@ -24,7 +24,7 @@ public class TextDame_DK : MonoBehaviour
         // If the monster was destroyed, the text keeps rising at its last known x and z.
         if (tranOfTarget == null)
         {
-            transform.position = new Vector3(trantarget.x, transform.position.y + 0.3f, trantarget.z);
+            transform.position = new Vector3(posTarget.x, transform.position.y + 0.3f, posTarget.z);
             if (transform.position.y - pos.y >= 6)
             {
                 Destroy(gameObject);
@@ -32,10 +32,10 @@ public class TextDame_DK : MonoBehaviour
         }
         else
         {
-            trantarget = tranOfTarget.position;
+            posTarget = tranOfTarget.position;
             // Only x and z follow the target; the base height stays the spawn height, so the
             // 6-unit limit still applies.
-            pos = new Vector3(trantarget.x, pos.y, trantarget.z);
+            pos = new Vector3(posTarget.x, pos.y, posTarget.z);
             transform.position = new Vector3(pos.x, transform.position.y + 0.3f, pos.z);
             if (transform.position.y - pos.y >= 6)
             {
