@@ -98,14 +98,14 @@ public class Canh_DK
         cameraMiniMap.position = new Vector3(0, 60, 0);
         cameraMiniMap.gameObject.AddComponent<CameraMiniMap_DK>().tran = lucSi2.transform;
 
-        GameObject taoThongTin2 = new GameObject("TaoThongTin");
-        taoThongTin = taoThongTin2.AddComponent<TaoThongTin_DK>();
-        taoThongTin.TaoThongTin = taoThongTin2;
+        GameObject bangTaoThongTin = new GameObject("TaoThongTin");
+        taoThongTin = bangTaoThongTin.AddComponent<TaoThongTin_DK>();
+        taoThongTin.TaoThongTin = bangTaoThongTin;
         taoThongTin.thuocTinhPlayer = thuocTinh;
-        taoThongTin.infield = Tao<InputField>("InputField", taoThongTin2.transform);
-        taoThongTin.textthongbao = Tao<Text>("Thong bao", taoThongTin2.transform);
+        taoThongTin.infield = Tao<InputField>("InputField", bangTaoThongTin.transform);
+        taoThongTin.textthongbao = Tao<Text>("Thong bao", bangTaoThongTin.transform);
         taoThongTin.rectranConten = (RectTransform)new GameObject("Content", typeof(RectTransform)).transform;
-        taoThongTin.rectranConten.parent = taoThongTin2.transform;
+        taoThongTin.rectranConten.parent = bangTaoThongTin.transform;
         taoThongTin.button = EngineHost.Prefab("Button");
         taoThongTin.button.AddComponent<Button>();
         Tao<Text>("Text", taoThongTin.button.transform);
@@ -240,8 +240,8 @@ public class Canh_DK
             Console.WriteLine($"damage {dame.text} at {dame.transform.position}");
         Console.WriteLine($"target {(lucSi.tranOfTargetQV == null ? "none" : lucSi.tranOfTargetQV.gameObject.name)}  ring at {vongTron.transform.position}");
         Console.WriteLine("auto-attack button " + (lucSi.imageButTon.color == Color.green ? "green" : "white"));
-        Vector2 nut2 = joystick.js.anchoredPosition;
-        Console.WriteLine($"joystick knob ({nut2.x:0.0}, {nut2.y:0.0})");
+        Vector2 viTriNut = joystick.js.anchoredPosition;
+        Console.WriteLine($"joystick knob ({viTriNut.x:0.0}, {viTriNut.y:0.0})");
         Console.WriteLine($"main camera at {camera.position}  minimap camera at {cameraMiniMap.position}");
     }
 }
